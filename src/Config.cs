@@ -124,9 +124,10 @@ namespace visitka
         
         public void Load()
         {
-            // The whole path is lowercased first so that an upper-case ".EXE" extension is
-            // replaced as well, giving a file name like "tool.cfg" beside the executable.
-            mFileName = Application.ExecutablePath.ToLower().Replace(".exe", ".cfg");
+            // Only the file name is lowercased, so that an upper-case ".EXE" extension is
+            // replaced as well, giving a file name like "tool.cfg" in the executable's own folder.
+            mFileName = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Application.ExecutablePath),
+                System.IO.Path.GetFileName(Application.ExecutablePath).ToLower().Replace(".exe", ".cfg"));
 
             mDocument.Load(mFileName);
             // The last child is taken as the configuration root, which skips a leading XML
