@@ -29,9 +29,7 @@ namespace visitka.Tests
         private Config Loaded(string xml)
         {
             File.WriteAllText(mFileName, xml);
-            Config config = new Config();
-            config.Load();
-            return config;
+            return Reloaded();
         }
 
         private Config Reloaded()
@@ -44,12 +42,10 @@ namespace visitka.Tests
         [Fact]
         public void LoadReadsTheCfgBesideTheExecutable()
         {
-            using (Config config = Loaded(Sample))
-            {
-                Assert.Equal(new[] { 1.5, 2, 3, 4.25, 0.5, 0.75 }, new[] { config.FaceLeft, config.FaceTop,
-                    config.BackLeft, config.BackTop, config.SpaceHorz, config.SpaceVert });
-                Assert.Equal("localhost user secret", config.Conn.URL + " " + config.Conn.UID + " " + config.Conn.PWD);
-            }
+            Config config = Loaded(Sample);
+            Assert.Equal(new[] { 1.5, 2, 3, 4.25, 0.5, 0.75 }, new[] { config.FaceLeft, config.FaceTop,
+                config.BackLeft, config.BackTop, config.SpaceHorz, config.SpaceVert });
+            Assert.Equal("localhost user secret", config.Conn.URL + " " + config.Conn.UID + " " + config.Conn.PWD);
         }
 
         [Fact]
