@@ -136,32 +136,32 @@ namespace visitka
 
             for (int i = 0; i < mConfiguration.ChildNodes.Count; i++)
             {
-                XmlNode mNode = mConfiguration.ChildNodes[i];
+                XmlNode node = mConfiguration.ChildNodes[i];
 
-                if (mNode.Name == "margin")
+                if (node.Name == "margin")
                 {
                     // Every "margin" element needs a "type" attribute; an unknown type is ignored,
                     // and a repeated one overwrites the earlier value.
-                    if (mNode.Attributes["type"].Value == "face")
+                    if (node.Attributes["type"].Value == "face")
                     {
-                        Margin margin = new Margin(mNode);
+                        Margin margin = new Margin(node);
                         mFace = margin;
                     }
-                    else if (mNode.Attributes["type"].Value == "back")
+                    else if (node.Attributes["type"].Value == "back")
                     {
-                        Margin margin = new Margin(mNode);
+                        Margin margin = new Margin(node);
                         mBack = margin;
                     }
-                    else if (mNode.Attributes["type"].Value == "space")
+                    else if (node.Attributes["type"].Value == "space")
                     {
-                        Margin margin = new Margin(mNode);
+                        Margin margin = new Margin(node);
                         mSpace = margin;
                     }
                 }
-                else if (mNode.Name == "connection")
+                else if (node.Name == "connection")
                 {
                     // If several "connection" elements appear, the last one wins.
-                    Connection conn = new Connection(mNode);
+                    Connection conn = new Connection(node);
                     mConnection = conn;
                 }
             }
