@@ -144,25 +144,21 @@ namespace visitka
                     // and a repeated one overwrites the earlier value.
                     if (node.Attributes["type"].Value == "face")
                     {
-                        Margin margin = new Margin(node);
-                        mFace = margin;
+                        mFace = new Margin(node);
                     }
                     else if (node.Attributes["type"].Value == "back")
                     {
-                        Margin margin = new Margin(node);
-                        mBack = margin;
+                        mBack = new Margin(node);
                     }
                     else if (node.Attributes["type"].Value == "space")
                     {
-                        Margin margin = new Margin(node);
-                        mSpace = margin;
+                        mSpace = new Margin(node);
                     }
                 }
                 else if (node.Name == "connection")
                 {
                     // If several "connection" elements appear, the last one wins.
-                    Connection conn = new Connection(node);
-                    mConnection = conn;
+                    mConnection = new Connection(node);
                 }
             }
 
