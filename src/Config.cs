@@ -227,7 +227,7 @@ namespace visitka
 
         #region IDisposable Members
 
-        protected virtual void Dispose( [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool managed )
+        protected virtual void Dispose( bool managed )
         {
         }
 
@@ -235,7 +235,7 @@ namespace visitka
         {
             Dispose( true );
 
-            System.GC.SuppressFinalize( ( System.Object )this );
+            System.GC.SuppressFinalize( this );
         }
 
         #endregion
